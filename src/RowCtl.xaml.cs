@@ -1,0 +1,46 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+namespace CashCalculator
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RowCtl : ContentView
+    {
+        CurrencyObj currencyObj;
+        MainPage page;
+        public RowCtl()
+        {
+            InitializeComponent();
+        }
+        public void SetData(CurrencyObj obj, MainPage pg)
+        {
+            page = pg;
+            currencyObj = obj;
+            lblDenomination.Text = currencyObj.Denomination.ToString();
+            lblValue.Text = currencyObj.Value.ToString();
+            // Assigning Text raises txtID_TextChanged, which reads page and currencyObj, so both
+            // must be set before this line.
+            txtID.Text = currencyObj.Count.ToString();
+        }
+
+        void txtID_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
+        {
+            try
+            {
+                // Empty or non-numeric text throws here, so Value, the label and the grand total
+                // keep their previous values.
+                var x = int.Parse(e.NewTextValue);
+                currencyObj.Value = currencyObj.Denomination * x;
+                lblValue.Text = currencyObj.Value.ToString();
+                page.Calcualte();
+            }
+            catch
+            {
+
+            }
+        }
+        public int GetData()
+        {
+            return currencyObj.Value;
+        }
+    }
+}
