@@ -22,7 +22,7 @@ namespace CashCalculator.Host
         // Nothing is drawn, so one text size serves every named size (FontSize="Large" asks it).
         public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
 
-        public string RuntimePlatform => throw new NotSupportedException();
+        public string RuntimePlatform => "Console";
         public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
         public Ticker CreateTicker() => throw new NotSupportedException();
         public string GetHash(string input) => throw new NotSupportedException();
