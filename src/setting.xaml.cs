@@ -45,7 +45,7 @@ namespace CashCalculator
                 }
 
                 Helper.getInstance.SaveData(int.Parse(s));
-                listview.ItemsSource = Helper.getInstance.GetData();
+                listview.ItemsSource = lst = Helper.getInstance.GetData();
                 // The popup closes only on success; after an error it stays open with the entry
                 // kept.
                 cntAdd.IsVisible = false;

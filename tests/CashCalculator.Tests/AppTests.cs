@@ -122,6 +122,9 @@ namespace CashCalculator.Tests
 
             TapImage(settings, "close.png");
             Assert.False(popup.IsVisible);
+
+            TapImage(settings, "save.png");
+            Assert.Contains(7, Stored().Select(stored => stored.Denomination));
         }
 
         [Fact]
