@@ -146,9 +146,10 @@ namespace CashCalculator.Host
         static IEnumerable<string> OneLine(IEnumerable<View> views)
         {
             var lines = views.Select(Lines).ToList();
-            if (lines.Any(viewLines => viewLines.Count > 1))
-                return lines.SelectMany(viewLines => viewLines);
-            return lines.SelectMany(viewLines => viewLines).Any() ? new[] { string.Join(" ", lines.SelectMany(viewLines => viewLines)) } : new string[0];
+            var all = lines.SelectMany(viewLines => viewLines).ToList();
+            if (all.Count == 0 || lines.Any(viewLines => viewLines.Count > 1))
+                return all;
+            return new[] { string.Join(" ", all) };
         }
     }
 }
