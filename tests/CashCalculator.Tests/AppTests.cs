@@ -30,6 +30,8 @@ namespace CashCalculator.Tests
 
         static List<RowCtl> Rows(Page main) => main.FindByName<StackLayout>("stkMain").Children.Cast<RowCtl>().ToList();
 
+        static IEnumerable<int> Denominations(Page main) => Rows(main).Select(row => int.Parse(row.FindByName<Label>("lblDenomination").Text));
+
         static string RowValue(RowCtl row) => row.FindByName<Label>("lblValue").Text;
 
         static List<Grid> Listed(Page settings) =>
@@ -60,7 +62,7 @@ namespace CashCalculator.Tests
         {
             var main = Platform.Start(alerts).CurrentPage;
             var rows = Rows(main);
-            Assert.Equal(Defaults, rows.Select(row => int.Parse(row.FindByName<Label>("lblDenomination").Text)));
+            Assert.Equal(Defaults, Denominations(main));
 
             rows[0].FindByName<Entry>("txtID").Text = "3";
             rows[2].FindByName<Entry>("txtID").Text = "2";
@@ -88,7 +90,7 @@ namespace CashCalculator.Tests
 
             await settings.Navigation.PopAsync();
             var main = Application.Current.MainPage.Navigation.NavigationStack.Single();
-            Assert.Equal(Defaults.Where(value => value != 1000), Rows(main).Select(row => int.Parse(row.FindByName<Label>("lblDenomination").Text)));
+            Assert.Equal(Defaults.Where(value => value != 1000), Denominations(main));
         }
 
         [Fact]
