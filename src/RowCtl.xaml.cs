@@ -26,9 +26,8 @@ namespace CashCalculator
         {
             try
             {
-                // Empty or non-numeric text throws here, so Value, the label and the grand total
-                // keep their previous values.
-                var x = int.Parse(e.NewTextValue);
+                // Empty or non-numeric text counts as zero, so the row adds nothing to the total.
+                int.TryParse(e.NewTextValue, out var x);
                 currencyObj.Value = currencyObj.Denomination * x;
                 lblValue.Text = currencyObj.Value.ToString();
                 page.Calcualte();

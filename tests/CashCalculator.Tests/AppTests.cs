@@ -70,9 +70,9 @@ namespace CashCalculator.Tests
             Assert.Equal("1000", RowValue(rows[2]));
             Assert.Equal("7000", main.FindByName<Label>("lblTotal").Text);
 
-            rows[2].FindByName<Entry>("txtID").Text = "x";
-            Assert.Equal("1000", RowValue(rows[2]));
-            Assert.Equal("7000", main.FindByName<Label>("lblTotal").Text);
+            rows[2].FindByName<Entry>("txtID").Text = "";
+            Assert.Equal("0", RowValue(rows[2]));
+            Assert.Equal("6000", main.FindByName<Label>("lblTotal").Text);
         }
 
         [Fact]
