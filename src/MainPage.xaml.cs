@@ -36,7 +36,7 @@ namespace CashCalculator
             }
         }
 
-        public void Calcualte()
+        public void Calculate()
         {
             int t = 0;
             foreach (RowCtl control in stkMain.Children)

@@ -30,7 +30,7 @@ namespace CashCalculator
                 int.TryParse(e.NewTextValue, out var x);
                 currencyObj.Value = currencyObj.Denomination * x;
                 lblValue.Text = currencyObj.Value.ToString();
-                page.Calcualte();
+                page.Calculate();
             }
             catch
             {
