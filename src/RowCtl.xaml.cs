@@ -17,12 +17,12 @@ namespace CashCalculator
             currencyObj = obj;
             lblDenomination.Text = currencyObj.Denomination.ToString();
             lblValue.Text = currencyObj.Value.ToString();
-            // Assigning Text raises txtID_TextChanged, which reads page and currencyObj, so both
+            // Assigning Text raises txtCount_TextChanged, which reads page and currencyObj, so both
             // must be set before this line.
-            txtID.Text = currencyObj.Count.ToString();
+            txtCount.Text = currencyObj.Count.ToString();
         }
 
-        void txtID_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
+        void txtCount_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
             try
             {

@@ -64,13 +64,13 @@ namespace CashCalculator.Tests
             var rows = Rows(main);
             Assert.Equal(Defaults, Denominations(main));
 
-            rows[0].FindByName<Entry>("txtID").Text = "3";
-            rows[2].FindByName<Entry>("txtID").Text = "2";
+            rows[0].FindByName<Entry>("txtCount").Text = "3";
+            rows[2].FindByName<Entry>("txtCount").Text = "2";
             Assert.Equal("6000", RowValue(rows[0]));
             Assert.Equal("1000", RowValue(rows[2]));
             Assert.Equal("7000", main.FindByName<Label>("lblTotal").Text);
 
-            rows[2].FindByName<Entry>("txtID").Text = "";
+            rows[2].FindByName<Entry>("txtCount").Text = "";
             Assert.Equal("0", RowValue(rows[2]));
             Assert.Equal("6000", main.FindByName<Label>("lblTotal").Text);
         }
