@@ -26,15 +26,15 @@ namespace CashCalculator
             try
             {
                 lst.Clear();
-                string toSave = GetFilePath();
-                if (File.Exists(toSave))
+                string filePath = GetFilePath();
+                if (File.Exists(filePath))
                 {
-                    string recover = File.ReadAllText(toSave);
-                    if (!string.IsNullOrEmpty(recover))
+                    string json = File.ReadAllText(filePath);
+                    if (!string.IsNullOrEmpty(json))
                     {
                         // Deserializing replaces the list object, so collections handed out by
                         // earlier GetData calls no longer see later SaveData additions.
-                        lst = JsonConvert.DeserializeObject<ObservableCollection<CurrencyObj>>(recover);
+                        lst = JsonConvert.DeserializeObject<ObservableCollection<CurrencyObj>>(json);
                         // A file holding an empty JSON array falls back to the default set of nine
                         // notes.
                         if (lst.Count == 0)
