@@ -44,7 +44,7 @@ namespace CashCalculator
                     return;
                 }
 
-                Helper.getInstance.SaveData(int.Parse(s));
+                Helper.getInstance.SaveData(denomination);
                 listview.ItemsSource = lst = Helper.getInstance.GetData();
                 // The popup closes only on success; after an error it stays open with the entry
                 // kept.
