@@ -24,18 +24,11 @@ namespace CashCalculator
 
         void txtCount_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
-            try
-            {
-                // Empty or non-numeric text counts as zero, so the row adds nothing to the total.
-                int.TryParse(e.NewTextValue, out var x);
-                currencyObj.Value = currencyObj.Denomination * x;
-                lblValue.Text = currencyObj.Value.ToString();
-                page.Calculate();
-            }
-            catch
-            {
-
-            }
+            // Empty or non-numeric text counts as zero, so the row adds nothing to the total.
+            int.TryParse(e.NewTextValue, out var x);
+            currencyObj.Value = currencyObj.Denomination * x;
+            lblValue.Text = currencyObj.Value.ToString();
+            page.Calculate();
         }
         public int GetData()
         {
